@@ -195,6 +195,7 @@ public class unlockLoadout: MonoBehaviour
         }
         if (newFirstItem != null)
         {
+            selectedItem = newFirstItem;
             newFirstItem.GetComponent<menuItems>().selected = true;
             this.GetComponent<setSelectedGameObject>().selectThisGameObject(newFirstItem);
 
@@ -321,8 +322,8 @@ public class unlockLoadout: MonoBehaviour
     /// </summary>
     private void unlockItem()
     {
-        // selectedItem must be set before unlocking. Its value indexes the array that matches its
-        // type.
+        // selectedItem is the preselected or clicked option. Its value indexes the array that
+        // matches its type.
         int value = selectedItem.GetComponent<menuItems>().value;
         List<string> unlockCosts = new List<string>();
         switch (selectedItem.GetComponent<menuItems>().type)

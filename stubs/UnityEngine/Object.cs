@@ -91,7 +91,8 @@ namespace UnityEngine
                 if (before[i] == tree[i].activeInHierarchy) continue;
                 foreach (var b in tree[i].components.OfType<MonoBehaviour>().ToList())
                 {
-                    if (value) Host.Awaken(b);
+                    if (value && b.awoken) { if (b.enabled) Host.Send(b, "OnEnable"); }
+                    else if (value) Host.Awaken(b);
                     else if (b.awoken && b.enabled) Host.Send(b, "OnDisable");
                 }
             }
@@ -119,8 +120,21 @@ namespace UnityEngine
             if (type == typeof(Transform)) return ownTransform;
             var c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
-            if (c is MonoBehaviour b) Host.pending.Add(b);
+            if (c is MonoBehaviour b)
+            {
+                Host.pending.Add(b);
+                SerializedDefaults(b);
+            }
             return c;
+        }
+
+        /// <summary>As the engine's serializer does, a new script's null serialized lists and arrays start empty.</summary>
+        static void SerializedDefaults(MonoBehaviour b)
+        {
+            for (Type t = b.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (f.GetValue(b) == null && Copier.Serialized(f) && (f.FieldType.IsArray || f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
+                        f.SetValue(b, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType));
         }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));

@@ -32,6 +32,18 @@ public abstract class Rig : IDisposable
         Assert.Empty(errors);
     }
 
+    /// <summary>
+    /// A new run of the program: fails if a script threw, empties the scene and sets gm back to
+    /// its asset's values; the saves stay.
+    /// </summary>
+    protected void NewRun()
+    {
+        Assert.Empty(Host.errors);
+        Host.Reset();
+        JsonUtility.FromJsonOverwrite(JsonUtility.ToJson(ScriptableObject.CreateInstance<gameManager>()), gm);
+        Data(gm);
+    }
+
     /// <summary>Overwrites the target's fields from src/data/NAME.json (NAME defaults to its type).</summary>
     protected static T Data<T>(T target, string name = null)
     {
