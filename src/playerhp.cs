@@ -147,8 +147,8 @@ public class playerHP : MonoBehaviour
         // The flash fades from full to zero over 0.5 s; it stops updating once the alpha reaches
         // zero.
         if(bloodAlphaTransition > 0) {
-            blood.GetComponent<CanvasGroup>().alpha = bloodAlphaTransition;
             bloodAlphaTransition = Mathf.Lerp( bloodAlpha, 0, bloodTimer/.5f );
+            blood.GetComponent<CanvasGroup>().alpha = bloodAlphaTransition;
         }
         bloodTimer += Time.deltaTime;
         screamTimer += Time.deltaTime;
