@@ -91,9 +91,8 @@ namespace UnityEngine
                 if (before[i] == tree[i].activeInHierarchy) continue;
                 foreach (var b in tree[i].components.OfType<MonoBehaviour>().ToList())
                 {
-                    if (value && b.awoken) { if (b.enabled) Host.Send(b, "OnEnable"); }
-                    else if (value) Host.Awaken(b);
-                    else if (b.awoken && b.enabled) Host.Send(b, "OnDisable");
+                    if (value && !b.awoken) Host.Awaken(b);
+                    else if (b.awoken && b.enabled) Host.Send(b, value ? "OnEnable" : "OnDisable");
                 }
             }
         }
