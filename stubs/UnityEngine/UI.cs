@@ -71,10 +71,7 @@ namespace UnityEngine.UI
         public Rect uvRect = new Rect(0f, 0f, 1f, 1f);
     }
 
-    public class Selectable : MonoBehaviour
-    {
-        public bool interactable = true;
-    }
+    public class Selectable : MonoBehaviour { }
 
     public class Button : Selectable
     {
@@ -111,14 +108,12 @@ namespace TMPro
     using UnityEngine;
     using UnityEngine.UI;
 
-    public class TMP_Text : Graphic
+    public class TextMeshProUGUI : Graphic
     {
         public string text = "";
 
         public float alpha { get => color.a; set => color = new Color(color.r, color.g, color.b, value); }
     }
-
-    public class TextMeshProUGUI : TMP_Text { }
 
     public class TMP_Dropdown : Selectable
     {
