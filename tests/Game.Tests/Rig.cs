@@ -9,8 +9,8 @@ using Xunit;
 
 /// <summary>
 /// Base of every test: a fresh scene and clock, a temporary save folder, and the gameManager
-/// asset from its data file. Builds objects the way a scene holds them; fails the test when a
-/// script threw during a frame.
+/// asset from its data file; random numbers seeded, so every run is the same. Builds objects the
+/// way a scene holds them; fails the test when a script threw during a frame.
 /// </summary>
 public abstract class Rig : IDisposable
 {
@@ -20,6 +20,7 @@ public abstract class Rig : IDisposable
     protected Rig()
     {
         Host.Reset();
+        UnityEngine.Random.InitState(1);
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", saves);
         gm = Data(ScriptableObject.CreateInstance<gameManager>());
     }
