@@ -15,7 +15,7 @@ public class EnemyTests : EnemyRig
     GameObject Floor(float left, float right) => Ground(At((left + right) / 2, -1), new Vector2(right - left, 1));
 
     [Fact]
-    public void Crawler_TurnsBackAtAWall_HurtsAndPushesThePlayer_AndRotatesDownAroundAnEdge()
+    public void CrawlerTurnsBackAtAWallHurtsAndPushesThePlayerAndRotatesDownAroundAnEdge()
     {
         Floor(-5, 6);
         Ground(At(-2, 0.5f), new Vector2(1, 2));
@@ -37,7 +37,7 @@ public class EnemyTests : EnemyRig
     }
 
     [Fact]
-    public void Transporter_TurnsAtTheLedge_AndHurtsAndPushesThePlayerTheWayItDrives()
+    public void TransporterTurnsAtTheLedgeAndHurtsAndPushesThePlayerTheWayItDrives()
     {
         Floor(-3, 3);
         var player = Player(At(-2, 0.5f));
@@ -54,7 +54,7 @@ public class EnemyTests : EnemyRig
     }
 
     [Fact]
-    public void Harvester_SpeedsUpWhenItSeesThePlayer_ThenHurtsAndPushesThem()
+    public void HarvesterSpeedsUpWhenItSeesThePlayerThenHurtsAndPushesThem()
     {
         Floor(-25, 5);
         var player = Player(At(-20, 0.5f));
@@ -75,7 +75,7 @@ public class EnemyTests : EnemyRig
     }
 
     [Fact]
-    public void Porcupine_FiresFourBulletsAtOnce_HitsThePlayer_AndTurnsAtTheLedge()
+    public void PorcupineFiresFourBulletsAtOnceHitsThePlayerAndTurnsAtTheLedge()
     {
         Floor(-10, 2);
         var player = Player(At(7, 0.5f));
@@ -96,7 +96,7 @@ public class EnemyTests : EnemyRig
     }
 
     [Fact]
-    public void Strider_PatrolsBetweenItsTurnMarkers_AndFiresSixBarrelsAtOnceAtThePlayer()
+    public void StriderPatrolsBetweenItsTurnMarkersAndFiresSixBarrelsAtOnceAtThePlayer()
     {
         Ground(At(0, 2.03f), new Vector2(4, 1));
         Ground(At(0, -2.03f), new Vector2(4, 1));
@@ -122,7 +122,7 @@ public class EnemyTests : EnemyRig
     }
 
     [Fact]
-    public void Hornet_ShootsAtThePlayerItSees_ThenSlowsAndTurnsBackInFrontOfThem()
+    public void HornetShootsAtThePlayerItSeesThenSlowsAndTurnsBackInFrontOfThem()
     {
         var player = Player(At(-10, 0));
         var hornet = Enemy("hornet", At(0, 0), Unit, 10, typeof(hornet1));
@@ -143,7 +143,7 @@ public class EnemyTests : EnemyRig
     }
 
     [Fact]
-    public void Drone_SwaysAimsItsGunAtThePlayer_AndItsBulletsHitThem()
+    public void DroneSwaysAimsItsGunAtThePlayerAndItsBulletsHitThem()
     {
         var player = Player(At(-6, -2));
         var drone = Enemy("drone", At(0, 0), Unit, 10, typeof(drone1));
@@ -164,7 +164,7 @@ public class EnemyTests : EnemyRig
     }
 
     [Fact]
-    public void HoveringDrone_BobsHalfAUnitUpAndDown()
+    public void HoveringDroneBobsHalfAUnitUpAndDown()
     {
         var drone = Enemy("drone", At(0, 3), Unit, 10, typeof(droneHover1));
         float top = 3, bottom = 3;
@@ -180,7 +180,7 @@ public class EnemyTests : EnemyRig
     }
 
     [Fact]
-    public void Inspector_FallsToTheFloor_FacesAndChasesThePlayer_AndFiresThreeBulletVolleys()
+    public void InspectorFallsToTheFloorFacesAndChasesThePlayerAndFiresThreeBulletVolleys()
     {
         Floor(-6, 14);
         var player = Player(At(8, 0.5f));
@@ -204,7 +204,7 @@ public class EnemyTests : EnemyRig
     }
 
     [Fact]
-    public void Hog_FiresFiveBulletsAtOnce_OneOfThemHitsThePlayer()
+    public void HogFiresFiveBulletsAtOnceOneOfThemHitsThePlayer()
     {
         var player = Player(At(-6, 0));
         var hog = Enemy("hog", At(0, 0), Unit, 10, typeof(hog1shoot));
@@ -219,7 +219,7 @@ public class EnemyTests : EnemyRig
     }
 
     [Fact]
-    public void TowerOne_FiresOneBulletEveryTwoAndAHalfSecondsAtItsTarget()
+    public void TowerOneFiresOneBulletEveryTwoAndAHalfSecondsAtItsTarget()
     {
         var player = Player(At(0, -6));
         var tower = Enemy("tower", At(0, 0), Unit, 10, typeof(tower1shoot));
@@ -239,7 +239,7 @@ public class EnemyTests : EnemyRig
     }
 
     [Fact]
-    public void TowerLaser_ChargesThenFiresABeamToTheWallThatBurnsThePlayer_AndStartsNoneWhilePaused()
+    public void TowerLaserChargesThenFiresABeamToTheWallThatBurnsThePlayerAndStartsNoneWhilePaused()
     {
         var player = Player(At(5, 0));
         Ground(At(10.5f, 0), new Vector2(1, 4));
@@ -275,7 +275,7 @@ public class EnemyTests : EnemyRig
     }
 
     [Fact]
-    public void TowerTwo_TurnsItsGunToThePlayer_AndTheAimedBulletHitsThem()
+    public void TowerTwoTurnsItsGunToThePlayerAndTheAimedBulletHitsThem()
     {
         var player = Player(At(5, -4));
         var tower = Enemy("tower", At(0, 0), Unit, 10, typeof(tower2shoot));
@@ -293,7 +293,7 @@ public class EnemyTests : EnemyRig
     }
 
     [Fact]
-    public void TowerTwo_OnAuto_SweepsItsGunDownAndBack_FiringEveryHalfSecondOnlyOnTheWayDown()
+    public void TowerTwoOnAutoSweepsItsGunDownAndBackFiringEveryHalfSecondOnlyOnTheWayDown()
     {
         Sound();
         var tower = Enemy("tower", At(0, 0), Unit, 10, typeof(tower2shoot));
@@ -315,7 +315,7 @@ public class EnemyTests : EnemyRig
     }
 
     [Fact]
-    public void TowerThree_AimsAndFiresABurstOfFiveShotsOneSecondApart()
+    public void TowerThreeAimsAndFiresABurstOfFiveShotsOneSecondApart()
     {
         var player = Player(At(5, -4));
         var tower = Enemy("tower", At(0, 0), Unit, 10, typeof(tower3shoot));
@@ -337,7 +337,7 @@ public class EnemyTests : EnemyRig
     }
 
     [Fact]
-    public void Enemies_IdleWhileThePlayerIsOverAHundredUnitsAway_AndWakeWhenTheyComeNear()
+    public void EnemiesIdleWhileThePlayerIsOverAHundredUnitsAwayAndWakeWhenTheyComeNear()
     {
         Sound();
         Floor(-3, 3);
@@ -360,7 +360,7 @@ public class EnemyTests : EnemyRig
     }
 
     [Fact]
-    public void Sensors_KeepTheirFlagWhileAnotherColliderStillTouches_AndGroundCheckTurnsWhenTheFloorEnds()
+    public void SensorsKeepTheirFlagWhileAnotherColliderStillTouchesAndGroundCheckTurnsWhenTheFloorEnds()
     {
         var probe = Make("probe", At(0, 0), typeof(Rigidbody2D));
         var size = new Vector2(0.2f, 0.2f);
