@@ -1,6 +1,6 @@
 // Stand-in for Unity's API, written for this project; not Unity's code. Plain 2D physics:
-// bodies move by MovePosition or velocity, colliders are axis-aligned boxes, overlaps send
-// trigger and collision messages, and rays hit the nearest solid collider.
+// bodies move by MovePosition or velocity, boxes turn and scale with their objects, circles are
+// round, overlaps send trigger and collision messages, and rays hit the nearest solid collider.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -26,7 +26,7 @@ namespace UnityEngine
         }
     }
 
-    public class Collider2D : Behaviour
+    public abstract class Collider2D : Behaviour
     {
         public bool isTrigger;
         public Vector2 offset;
@@ -41,14 +41,13 @@ namespace UnityEngine
             }
         }
 
-        internal virtual Vector2 Extents => Vector2.zero;
+        internal Vector2 centre => transform.TransformPoint(offset);
 
-        internal (Vector2 min, Vector2 max) Bounds()
-        {
-            Vector2 centre = transform.TransformPoint(offset);
-            Vector2 e = Extents;
-            return (centre - e, centre + e);
-        }
+        /// <summary>The point of the shape nearest to a point (the point itself when inside).</summary>
+        internal abstract Vector2 Nearest(Vector2 point);
+
+        /// <summary>How far along a unit direction the ray enters the shape (0 from inside), or null.</summary>
+        internal abstract float? Hit(Vector2 origin, Vector2 direction);
 
         internal bool live => enabled && !destroyed && gameObject.live && gameObject.activeInHierarchy;
     }
@@ -57,13 +56,45 @@ namespace UnityEngine
     {
         public Vector2 size = new Vector2(1f, 1f);
 
-        internal override Vector2 Extents
+        /// <summary>The box in the world: its two axes turned by the object's rotation, and its half sizes along them.</summary>
+        internal (Vector2 u, Vector2 v, Vector2 half) Axes()
         {
-            get
-            {
-                Vector3 s = transform.lossyScale;
-                return new Vector2(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y)) / 2f;
-            }
+            Vector3 s = transform.lossyScale;
+            Quaternion r = transform.rotation;
+            return (r * Vector3.right, r * new Vector3(0f, 1f, 0f), new Vector2(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y)) / 2f);
+        }
+
+        /// <summary>Half the box's length across a unit axis.</summary>
+        internal float Reach(Vector2 axis)
+        {
+            var (u, v, half) = Axes();
+            return Math.Abs(Physics2D.Dot(u, axis)) * half.x + Math.Abs(Physics2D.Dot(v, axis)) * half.y;
+        }
+
+        internal override Vector2 Nearest(Vector2 point)
+        {
+            var (u, v, half) = Axes();
+            Vector2 d = point - centre;
+            return centre + u * Math.Clamp(Physics2D.Dot(d, u), -half.x, half.x) + v * Math.Clamp(Physics2D.Dot(d, v), -half.y, half.y);
+        }
+
+        internal override float? Hit(Vector2 origin, Vector2 direction)
+        {
+            var (u, v, half) = Axes();
+            Vector2 o = origin - centre;
+            float near = 0f, far = float.MaxValue;
+            bool hit = Slab(Physics2D.Dot(o, u), Physics2D.Dot(direction, u), half.x, ref near, ref far)
+                && Slab(Physics2D.Dot(o, v), Physics2D.Dot(direction, v), half.y, ref near, ref far);
+            return hit ? near : null;
+        }
+
+        static bool Slab(float o, float d, float half, ref float near, ref float far)
+        {
+            if (Math.Abs(d) < 1e-8f) return o >= -half && o <= half;
+            float t1 = (-half - o) / d, t2 = (half - o) / d;
+            near = Math.Max(near, Math.Min(t1, t2));
+            far = Math.Min(far, Math.Max(t1, t2));
+            return near <= far;
         }
     }
 
@@ -71,14 +102,29 @@ namespace UnityEngine
     {
         public float radius = 0.5f;
 
-        internal override Vector2 Extents
+        internal float worldRadius
         {
             get
             {
                 Vector3 s = transform.lossyScale;
-                float r = radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y));
-                return new Vector2(r, r);
+                return radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y));
             }
+        }
+
+        internal override Vector2 Nearest(Vector2 point)
+        {
+            Vector2 d = point - centre;
+            return d.magnitude <= worldRadius ? point : centre + d.normalized * worldRadius;
+        }
+
+        internal override float? Hit(Vector2 origin, Vector2 direction)
+        {
+            Vector2 m = origin - centre;
+            float b = Physics2D.Dot(m, direction), c = Physics2D.Dot(m, m) - worldRadius * worldRadius;
+            if (c <= 0f) return 0f;
+            float disc = b * b - c;
+            if (b > 0f || disc < 0f) return null;
+            return -b - (float)Math.Sqrt(disc);
         }
     }
 
@@ -114,11 +160,21 @@ namespace UnityEngine
         static List<Collider2D> Colliders() => Host.objects.Where(g => g.live && g.activeInHierarchy)
             .SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.live).ToList();
 
+        internal static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
+
+        /// <summary>Two boxes by their separating axes; a circle by the other shape's point nearest to its centre.</summary>
         static bool Overlap(Collider2D a, Collider2D b)
         {
-            var (amin, amax) = a.Bounds();
-            var (bmin, bmax) = b.Bounds();
-            return amin.x <= bmax.x && bmin.x <= amax.x && amin.y <= bmax.y && bmin.y <= amax.y;
+            if (a is BoxCollider2D p && b is BoxCollider2D q)
+            {
+                var (pu, pv, _) = p.Axes();
+                var (qu, qv, _) = q.Axes();
+                Vector2 d = q.centre - p.centre;
+                return new[] { pu, pv, qu, qv }.All(axis => Math.Abs(Dot(d, axis)) <= p.Reach(axis) + q.Reach(axis));
+            }
+            var circle = a as CircleCollider2D ?? (CircleCollider2D)b;
+            Collider2D other = circle == a ? b : a;
+            return (other.Nearest(circle.centre) - circle.centre).magnitude <= circle.worldRadius;
         }
 
         /// <summary>Moves the bodies, then sends Enter, Stay and Exit for the overlapping pairs.</summary>
@@ -158,23 +214,9 @@ namespace UnityEngine
             Vector2 d = direction.normalized;
             var best = new RaycastHit2D();
             foreach (var c in Colliders().Where(c => !c.isTrigger && (layerMask & 1 << c.gameObject.layer) != 0))
-            {
-                var (min, max) = c.Bounds();
-                float near = 0f, far = distance;
-                if (Slab(origin.x, d.x, min.x, max.x, ref near, ref far) && Slab(origin.y, d.y, min.y, max.y, ref near, ref far)
-                    && (best.collider == null || near < best.distance))
+                if (c.Hit(origin, d) is float near && near <= distance && (best.collider == null || near < best.distance))
                     best = new RaycastHit2D { collider = c, distance = near, point = origin + d * near };
-            }
             return best;
-        }
-
-        static bool Slab(float o, float d, float min, float max, ref float near, ref float far)
-        {
-            if (Math.Abs(d) < 1e-8f) return o >= min && o <= max;
-            float t1 = (min - o) / d, t2 = (max - o) / d;
-            near = Math.Max(near, Math.Min(t1, t2));
-            far = Math.Min(far, Math.Max(t1, t2));
-            return near <= far;
         }
     }
 }

@@ -72,7 +72,8 @@ public class BossTests : EnemyRig
         var laser = go.GetComponent<laser>();
         laser.laserCharge = Child(go, "charge", Vector3.zero, typeof(SpriteRenderer));
         laser.laserBeam = Child(go, "beam", Vector3.zero, typeof(BoxCollider2D), typeof(laserDamage));
-        laser.laserBeam.GetComponent<BoxCollider2D>().isTrigger = true;
+        var beam = laser.laserBeam.GetComponent<BoxCollider2D>();
+        (beam.isTrigger, beam.size, beam.offset) = (true, new Vector2(0.05f, 0.2f), new Vector2(0.025f, 0)); // 1/20 long at scale 1
         laser.laserContact = Child(go, "contact", Vector3.zero);
         foreach (var part in new[] { laser.laserCharge, laser.laserBeam, laser.laserContact }) part.SetActive(false);
         Link(owner, "laser", go);
@@ -196,7 +197,7 @@ public class BossTests : EnemyRig
     public void RailblazerRepositionsSweepsItsLaserAndRainsRocketsWhileThePlayerIsInItsArena()
     {
         var arena = Arena(15, 14);
-        Player(new Vector3(0, 1));
+        var player = Player(new Vector3(0, 1));
         var railblazer = Boss("railblazer", new Vector3(0, 9), new Vector2(3, 2), 2000, arena, typeof(railblazer1));
         var gun = Point(railblazer, "gun", new Vector3(0, -1));
         Point(gun, "firePoint", new Vector3(0, -0.5f));
@@ -206,12 +207,16 @@ public class BossTests : EnemyRig
         Sensor(railblazer, "checkLeft", new Vector3(-1.75f, 0), new Vector2(0.5f, 1), typeof(colliderCheck));
         Sensor(railblazer, "checkRight", new Vector3(1.75f, 0), new Vector2(0.5f, 1), typeof(colliderCheck));
 
-        bool beam = false, moved = false;
+        // The beam, turned from the laser's x toward the player below, burns him while no rocket flies.
+        bool beam = false, moved = false, burned = false, rocketsFlew = false;
+        float hp = HP(player);
         Assert.True(RunRockets(60, () =>
         {
             beam |= laser.laserBeam.activeSelf;
             moved |= Math.Abs(railblazer.transform.position.x) > 3;
-            return beam && moved && rockets.Count > 0;
+            burned |= laser.laserBeam.activeSelf && !rocketsFlew && HP(player) < hp;
+            (hp, rocketsFlew) = (HP(player), LevelObjectTests.Tagged("Rocket").Length > 0);
+            return beam && moved && burned && rockets.Count > 0;
         }));
         Assert.Contains("Boss Railblazer", gm.tooltips);
         AssertStopsWhilePaused(railblazer, gun);
