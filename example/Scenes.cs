@@ -410,6 +410,7 @@ static class Scenes
         Obj("weapon", arm, typeof(SpriteRenderer));
         var sh = player.Get<shoot>();
         sh.fireArm = arm;
+        player.Get<playercontroller>().fireArm = arm;
         sh.bullet = bulletPrefab;
         sh.muzzleFlash = muzzlePrefab;
         sh.currentAmmoUI = ammo;

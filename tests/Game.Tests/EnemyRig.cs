@@ -9,7 +9,8 @@ using Xunit;
 /// Enemies, bosses and level objects as the level scene holds them. Facing: an enemy at scale x 1
 /// looks the way its script moves first; sensors are children, so turning (scale x -1) mirrors them.
 /// - Player(position[, hp]): tag and layer "Player", solid 1x2 box, Rigidbody2D (pushes become its
-///   velocity), playercontroller (writes gm.playerPos each frame; set at once here too); with hp
+///   velocity), playercontroller (writes gm.playerPos each frame; set at once here too; turns its
+///   fireArm toward the mouse of the main camera); with hp
 ///   also playerHP (HP bar, blood overlay), the catalogues (stats) and the AudioManager.
 /// - Enemy(name, position, size, health, scripts...): tag and layer "Enemy", Rigidbody2D, solid box
 ///   of that size, enemyHP with that health, then the scripts; fields named "enemy" point at it.
@@ -47,6 +48,8 @@ public abstract class EnemyRig : Rig
         go.layer = LayerMask.NameToLayer("Player");
         go.GetComponent<BoxCollider2D>().size = new Vector2(1, 2);
         gm.playerPos = position;
+        Link(go, "fireArm", Child(go, "fireArm", Vector3.zero));
+        Make("camera", new Vector3(0, 0, -10), typeof(Camera)).tag = "MainCamera";
         if (!hp) return go;
         Sound();
         if (!catalogues) Catalogues();

@@ -91,7 +91,7 @@ public abstract class LevelRig : Rig
         return go;
     }
 
-    /// <summary>The player tagged "Player" with shoot, playerHP, playercontroller and playerdirection, wired.</summary>
+    /// <summary>The player tagged "Player" with shoot, playerHP, playercontroller and playerdirection, wired; the crosshair turns with the arm.</summary>
     protected GameObject Player(Vector3 position)
     {
         player = Make("player", position, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(playerHP), typeof(playercontroller), typeof(playerdirection), typeof(shoot));
@@ -101,10 +101,10 @@ public abstract class LevelRig : Rig
         fireArm = Child(player, "fireArm", Vector3.zero);
         Child(fireArm, "arm", Vector3.zero, typeof(SpriteRenderer));
         Child(fireArm, "weapon", Vector3.zero);
-        var aim = Child(player, "aim", Vector3.zero, typeof(gamepadCrossHair));
-        container = Child(aim, "container", Vector3.zero);
-        crosshair = Child(container, "crosshair", new Vector3(3, 0, 0), typeof(SpriteRenderer));
-        reloading = Child(container, "reloading", new Vector3(3, 0, 0), typeof(SpriteRenderer));
+        var aim = Child(fireArm, "aim", Vector3.zero, typeof(gamepadCrossHair));
+        container = Child(aim, "container", new Vector3(3, 0, 0));
+        crosshair = Child(container, "crosshair", Vector3.zero, typeof(SpriteRenderer));
+        reloading = Child(container, "reloading", Vector3.zero, typeof(SpriteRenderer));
         curAmmo = Text("currentAmmo");
         maxAmmo = Text("maxAmmo");
         hpContainer = Make("hpContainer", typeof(RectTransform));
@@ -127,6 +127,7 @@ public abstract class LevelRig : Rig
         hp.hpbar = hpbar;
         hp.blood = blood;
         player.GetComponent<playerdirection>().sprite = sprite;
+        player.GetComponent<playercontroller>().fireArm = fireArm;
         var cross = aim.GetComponent<gamepadCrossHair>();
         cross.container = container;
         cross.crosshair = crosshair;

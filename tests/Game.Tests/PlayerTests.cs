@@ -6,7 +6,8 @@ using Xunit;
 /// <summary>Jobs 17 and 18: aiming and the player's health.</summary>
 public class PlayerTests : LevelRig
 {
-    Vector3 ShotFlight => Spawned<bullet>().Single().transform.position - new Vector3(1, 0, 0);
+    shootBullet Shot => Spawned<shootBullet>().Single();
+    Vector3 ShotFlight => Shot.transform.position - Shot.spawnPoint;
 
     [Fact]
     public void MouseAimTurnsThePlayerHidesTheCrosshairAndSendsTheShotTowardTheCursor()
@@ -23,6 +24,7 @@ public class PlayerTests : LevelRig
         Assert.Equal(180f, sprite.transform.rotation.eulerAngles.y, 1);
         Assert.False(container.activeSelf);
         Assert.True(ShotFlight.x < -3 && ShotFlight.y > 1);
+        Assert.True(Vector3.Distance(new Vector3(-2, 1, 0).normalized, Shot.spawnPoint) < 0.01f); // the arm turned toward the cursor
         var push = player.GetComponent<Rigidbody2D>().velocity;
         Assert.True(push.x > 0 && push.y < 0);
     }
@@ -46,6 +48,8 @@ public class PlayerTests : LevelRig
         Frames(10);
 
         Assert.True(container.activeSelf);
+        Assert.True(Vector3.Distance(new Vector3(-1.8f, 2.4f, 0), crosshair.transform.position - player.transform.position) < 0.01f); // 3 out along the stick
+        Assert.True(Vector3.Distance(new Vector3(-0.6f, 0.8f, 0), Shot.spawnPoint) < 0.01f);    // from the turned arm
         Assert.False(player.GetComponent<playerdirection>().bRight);
         Assert.InRange(ShotFlight.y / -ShotFlight.x, 1.1f, 1.6f);   // along (-0.6, 0.8), spread 3 degrees
     }

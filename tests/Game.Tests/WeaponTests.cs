@@ -107,9 +107,10 @@ public class WeaponTests : LevelRig
     }
 
     [Fact]
-    public void RayGunHoldsABeamUpToTheWallAndHidesItOnRelease()
+    public void RayGunHoldsABeamUpToTheWallBurnsWhereItIsAimedAndHidesItOnRelease()
     {
         Ground(new Vector3(6, 0, 0), new Vector2(1, 4));
+        var (left, right) = (Enemy(new Vector3(-3, 0, 0)), Enemy(new Vector3(3, 0, 0)));
         Hold("rg", 1);
 
         var ray = fireArm.GetComponentsInChildren<laserDamage>().Single();
@@ -119,6 +120,18 @@ public class WeaponTests : LevelRig
         Assert.Equal(1, gm.shotsFired);
         Assert.True(Playing("laser-player"));
         Assert.True(Push < 0);
+        Frames(10);
+        Assert.True(right.curHealth < 100);
+        Assert.Equal(100, left.curHealth);
+
+        // Aimed left, the arm turns and the beam burns the enemy on that side only.
+        Aim(new Vector3(-8, 0, 0));
+        Frames(10);
+        float burnt = right.curHealth;
+        Frames(10);
+        Assert.Equal(burnt, right.curHealth);
+        Assert.True(left.curHealth < 100);
+        Assert.True(Push > 0);
         Fire(false);
         Frames(1);
         Assert.False(ray.gameObject.activeSelf);
