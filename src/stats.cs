@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Persistent singleton that sums a stat: its base value plus its entries in the selected class,
-/// gloves, boots and equipment.
+/// Persistent singleton that loads the saved loadout and scores at boot and sums a stat: its base
+/// value plus its entries in the selected class, gloves, boots and equipment.
 /// </summary>
 public class stats : MonoBehaviour
 {
@@ -42,5 +42,13 @@ public class stats : MonoBehaviour
 		}
 
 		DontDestroyOnLoad(gameObject);
+	}
+
+	// The saves are loaded once at boot, after every catalogue singleton is awake, so that the
+	// screens and the level read and write the saved loadout and scores.
+	void Start ()
+	{
+		myGameManager.LoadLoadout();
+		myGameManager.LoadScores();
 	}
 }

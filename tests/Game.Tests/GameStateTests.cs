@@ -59,6 +59,27 @@ public class GameStateTests : Rig
     }
 
     [Fact]
+    public void TheSavedLoadoutAndScoresAreLoadedAtBootBeforeAnyScreenOpens()
+    {
+        Catalogues();
+        Frames(1);
+        (gm.selectedClass, gm.totalScore) = (1, 250);
+        startStatsManager.instance.startClass[1].selectable = true;
+        MatsManager.instance.totalMats.Add(new MatCollected { code = "cell", amount = 4 });
+        gm.SaveScores();
+        gm.SaveLoadout();
+
+        NewRun();
+        Catalogues();
+        Frames(1);
+
+        Assert.Equal(150f, stats.instance.getStat("maxHP"));   // Tank
+        Assert.True(startStatsManager.instance.startClass[1].selectable);
+        Assert.Equal(4, MatsManager.instance.totalMats.Single(m => m.code == "cell").amount);
+        Assert.Equal(250, gm.totalScore);
+    }
+
+    [Fact]
     public void GetStatAddsTheSelectedClassGlovesBootsAndEquipmentToTheBase()
     {
         Catalogues();
