@@ -13,7 +13,8 @@
 //   set NAME VALUE      the value of the Slider or TMP_Dropdown on the active object NAME
 //   show                every active text as "name: text" (and each slider's and dropdown's value),
 //                       then every active object with enemyHP or playerHP: position and health
-// A click or a set lands in a frame, as in the engine: one frame runs after it.
+// A click or a set lands in a frame, as in the engine: one frame runs after it, and a click
+// waits for a frame first, so a button shown by the last command has started.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -102,6 +103,7 @@ static class Program
             Console.WriteLine("  no active button " + name);
             return;
         }
+        Host.Frame();
         target.GetComponent<Button>().onClick.Invoke();
         Host.Frame();
     }

@@ -153,9 +153,10 @@ static class Scenes
         Text("price", values);
         Obj("image", matPrefab, typeof(RectTransform), typeof(Image));
 
+        // A segment's images at the full segment's size, which playerhp.cs leaves on a full segment.
         hpBarPrefab = Prefab("hpBar", typeof(RectTransform));
-        Obj("gray", hpBarPrefab, typeof(RectTransform), typeof(Image));
-        Obj("amount", hpBarPrefab, typeof(RectTransform), typeof(Image));
+        Obj("gray", hpBarPrefab, typeof(RectTransform), typeof(Image)).Get<RectTransform>().sizeDelta = new Vector2(25f, 40f);
+        Obj("amount", hpBarPrefab, typeof(RectTransform), typeof(Image)).Get<RectTransform>().sizeDelta = new Vector2(25f, 40f);
     }
 
     static GameObject Projectile(string name, Type script)
@@ -435,18 +436,20 @@ static class Scenes
         im.gameWon = Panel("gameWon", menu, false);
         Text("gameWonText", im.gameWon, "Level cleared");
 
-        // A crawler walking the ground with its sensors, and a tower that shoots along the floor.
-        var crawler = Obj("crawler", null, typeof(Rigidbody2D), typeof(enemyHP), typeof(crawler1Move)).At(-8f, 0.5f);
+        // A crawler walking the ground with its sensors, and a tower that shoots along the floor. The
+        // crawler's pivot is at its feet, which crawler1Move turns about at an edge; the groundCheck
+        // under its front foot still touches the side of the floor after that turn.
+        var crawler = Obj("crawler", null, typeof(Rigidbody2D), typeof(enemyHP), typeof(crawler1Move)).At(-8f, 0f);
         crawler.tag = "Enemy";
-        Box(crawler, 1f, 0.9f);
+        Box(crawler, 1f, 0.9f).offset = new Vector2(0f, 0.45f);
         crawler.Get<enemyHP>().health = 30f;
         crawler.Get<enemyHP>().explosion = explosionPrefab;
         var cm = crawler.Get<crawler1Move>();
         cm.enemy = crawler;
-        cm.frontCheck = Obj("frontCheck", crawler, typeof(frontCheck)).At(-0.6f, 0f);
+        cm.frontCheck = Obj("frontCheck", crawler, typeof(frontCheck)).At(-0.6f, 0.45f);
         Box(cm.frontCheck, 0.2f, 0.5f, true);
-        cm.groundCheck = Obj("groundCheck", crawler, typeof(groundCheck)).At(-0.6f, -0.5f);
-        Box(cm.groundCheck, 0.2f, 0.2f, true);
+        cm.groundCheck = Obj("groundCheck", crawler, typeof(groundCheck)).At(-0.1f, -0.15f);
+        Box(cm.groundCheck, 0.3f, 0.3f, true);
 
         var tower = Obj("tower", null, typeof(enemyHP), typeof(tower1shoot)).At(12f, 1.5f);
         tower.tag = "Enemy";
