@@ -40,7 +40,8 @@ public class laserDamage : MonoBehaviour
 		// second that is roughly damage per second.
 		if(timer > 0.05) {
 			if(player.Count > 0) {
-				for(int i = 0; i < player.Count; i++){
+				// Going backwards, removing an entry leaves the entries still to come in place.
+				for(int i = player.Count - 1; i >= 0; i--){
 					// Destroyed objects compare false and stay in the list until OnEnable resets
 					// it.
 					if(player[i]){
@@ -52,15 +53,13 @@ public class laserDamage : MonoBehaviour
 							player[i].GetComponent<rocketHP>().damageEnemy(damage/20);
 						}
 						
-						// Removing during the forward loop skips the next entry, which is only hit
-						// after it is collected again.
 						player.Remove(player[i]);
 					}
 				}
 			}
 			
 			if(enemy.Count > 0) {
-				for(int i = 0; i < enemy.Count; i++){
+				for(int i = enemy.Count - 1; i >= 0; i--){
 					if(enemy[i]){
 						if(enemy[i].GetComponent<enemyHP>()) {
 							enemy[i].GetComponent<enemyHP>().damageEnemy(damage/20);

@@ -93,6 +93,20 @@ public class PlayerTests : LevelRig
     }
 
     [Fact]
+    public void AnEnemyBeamBurnsThePlayerAndARocketInItAlike()
+    {
+        Player(Vector3.zero);
+        var rocket = Make("rocket", new Vector3(2, 0, 0), typeof(BoxCollider2D), typeof(rocketHP)).GetComponent<rocketHP>();
+        (rocket.tag, rocket.health) = ("Rocket", 100);
+        var beam = Make("beam", typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(laserDamage)).GetComponent<BoxCollider2D>();
+        (beam.size, beam.isTrigger) = (new Vector2(6, 0.2f), true);
+        Frames(60);
+
+        Assert.InRange(player.GetComponent<playerHP>().getHP(), 89f, 92f);   // 10 a second
+        Assert.Equal(player.GetComponent<playerHP>().getHP(), rocket.curHealth);
+    }
+
+    [Fact]
     public void RegenerationAddsHalfTheRateEveryHalfSecondUpToMaxHP()
     {
         gm.selectedEquipment = 1;                    // Med kit: maxHP 120, healthRegen 1

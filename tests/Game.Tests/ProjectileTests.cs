@@ -119,8 +119,9 @@ public class ProjectileTests : LevelRig
     }
 
     [Fact]
-    public void TheRayBeamHurtsAnEnemyInItByATwentiethOfItsDamageEachTick()
+    public void TheRayBeamHurtsEachEnemyInItByATwentiethOfItsDamageEachTick()
     {
+        var near = Enemy(new Vector3(2, 0, 0));
         var foe = Shoot("rg", new Vector3(4, 0, 0), 0);
         Fire(true);
         Frames(60);
@@ -129,6 +130,7 @@ public class ProjectileTests : LevelRig
 
         Assert.Equal(0f, (100 - foe.curHealth) % 1.5f, 3);   // 30 / 20 a tick
         Assert.InRange(foe.curHealth, 70f, 85f);
+        Assert.Equal(foe.curHealth, near.curHealth);
         float health = foe.curHealth;
         Frames(30);
         Assert.Equal(health, foe.curHealth);
