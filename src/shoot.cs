@@ -755,7 +755,7 @@ public class shoot : MonoBehaviour {
         chargingGlow.GetComponent<SpriteRenderer>().color = chargingTransparency;
 
         //Charging sound effect
-        if (!chargingSoundPlaying && chargingRatio > 0) {
+        if (charging && !chargingSoundPlaying && chargingRatio > 0) {
             chargingSoundPlaying = true;
             audioManager.Play("laser-charge-player");
         }

@@ -294,6 +294,7 @@ public class WeaponTests : LevelRig
         Fire(false);
         Frames(31);
 
+        Assert.False(Playing("laser-charge-player"));
         Assert.Equal("0", curAmmo.text);
         Assert.Equal(0f, fireArm.GetComponentsInChildren<SpriteRenderer>().Single(r => r.name == "glow").color.a, 3);
         Assert.Equal(0, gm.shotsFired);
