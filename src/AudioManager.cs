@@ -42,6 +42,8 @@ public class AudioManager : MonoBehaviour
 		// Final volume is the Sound's base volume times the global sound setting times the
 		// caller's factor.
 		s.source.volume = s.volume * myGameManager.soundVolume * volume;
+		// A stop still queued from before would fade out the sound started now.
+		stopQ.RemoveAll(stop => stop == name);
 		s.source.Play();       
     }
 	

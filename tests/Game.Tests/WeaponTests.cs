@@ -50,6 +50,11 @@ public class WeaponTests : LevelRig
         Assert.Equal("62", maxAmmo.text);
         Assert.Equal(1, gm.shotsFired);
         Assert.True(Playing("flamethrower"));
+        Fire(false);
+        Frames(10);
+        Fire(true);
+        Frames(60);
+        Assert.True(Playing("flamethrower"));
     }
 
     [Fact]
