@@ -122,6 +122,7 @@ public class AudioManager : MonoBehaviour
 			//change music
 			musicIndex = Random.Range(0,music.Length);
 			playMusic();
+			setMusicVolume();
 		}
 		
 		FadeOutIntoStop();
