@@ -260,9 +260,10 @@ public class unlockLoadout: MonoBehaviour
             if (itemMats.ToList().Count > 0)
             {
                 thisSpawnedButton.transform.GetChild(1).GetChild(0).GetComponent<TextMeshProUGUI>().text = "Amount: " + globalFunctions.formatScore(itemMats.ToList()[0].amount);
-                // An entry counts as affordable when its collected amount is above zero. One entry
-                // at zero or uncollected hides the unlock button and shows unlockText instead.
-                if (itemMats.ToList()[0].amount <= 0)
+                // An entry counts as affordable when its collected amount covers every cost entry
+                // naming it, as unlockItem takes one unit per entry. One entry short or uncollected
+                // hides the unlock button and shows unlockText instead.
+                if (itemMats.ToList()[0].amount < costs.Count(cost => cost == currentMat.code))
                 {
                     bAvailableMats = false;
                 }

@@ -280,6 +280,11 @@ public class MenuTests : Rig
         gm.LoadLoadout();
         Assert.True(startStatsManager.instance.startClass[1].selectable);
         Assert.All(MatsManager.instance.totalMats, mat => Assert.Equal(0, mat.amount));
+
+        // A material listed twice costs two units: one is not enough.
+        MatsManager.instance.totalMats.Add(new MatCollected { code = "wire", amount = 1 });
+        screen.setUnlockMats(new List<string> { "wire", "wire" });
+        Assert.False(screen.unlockButton.activeSelf);
     }
 
     [Fact]
