@@ -89,7 +89,10 @@ public class menuItems : MonoBehaviour, IPointerEnterHandler, ISelectHandler, IP
             {
                 text.color = white;
             }
-            audioManager.Play("button-hover1", 1f);
+            if (audioManager != null)
+            {
+                audioManager.Play("button-hover1", 1f);
+            }
         }
     }
 
