@@ -58,7 +58,7 @@ public class statsOverview : MonoBehaviour
         // fireRate of 0.5 with a stat of 1.25 shows 0.4s.
         textRight.text += "Fire rate: " + System.Math.Round(weapon.fireRate / stats.instance.getStat("fireRate"), 3).ToString() + "s (" + weapon.fireRate.ToString() + " / " + System.Math.Round(100 * stats.instance.getStat("fireRate"), 3).ToString() + "%)\n";
         // Shot amount is multiplied by its stat, not divided.
-        textRight.text += "Shot amount: " + System.Math.Round(weapon.shotAmount * stats.instance.getStat("shotAmount"), 3).ToString() + " (" + weapon.shotAmount.ToString() + " / " + System.Math.Round(100 * stats.instance.getStat("shotAmount"), 3).ToString() + "%)\n";
+        textRight.text += "Shot amount: " + System.Math.Round(weapon.shotAmount * stats.instance.getStat("shotAmount"), 3).ToString() + " (" + weapon.shotAmount.ToString() + " x " + System.Math.Round(100 * stats.instance.getStat("shotAmount"), 3).ToString() + "%)\n";
         textRight.text += "Accuracy: " + System.Math.Round(weapon.accuracy / stats.instance.getStat("accuracy"), 3).ToString() + "° (" + weapon.accuracy.ToString() + "° / " + System.Math.Round(100 * stats.instance.getStat("accuracy"), 3).ToString() + "%)\n";
         // Ammo is first rounded to a whole number. Math.Round sends midpoints to the even
         // neighbour, so 5 × 1.5 = 7.5 shows 8, and 2.5 would show 2.
