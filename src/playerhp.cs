@@ -55,8 +55,8 @@ public class playerHP : MonoBehaviour
 
                 // Splits a partly filled segment: with 4 HP into it, the fill is 10 px and the
                 // gray 15 px, shifted right by 10.
-                hpgray.GetComponent<RectTransform>().sizeDelta = new Vector2( tempSize - tempSize *(currentHP - i)*.1f, 40 );
-                hpgray.localPosition = new Vector3( hpgray.localPosition.x + tempSize*(currentHP - i) *.1f, hpgray.localPosition.y, hpgray.localPosition.z );
+                hpgray.GetComponent<RectTransform>().sizeDelta = new Vector2( tempSize - 25 *(currentHP - i)*.1f, 40 );
+                hpgray.localPosition = new Vector3( hpgray.localPosition.x + 25*(currentHP - i) *.1f, hpgray.localPosition.y, hpgray.localPosition.z );
                 hpamount.GetComponent<RectTransform>().sizeDelta = new Vector2( 25*(currentHP - i)*.1f, 40 );
             }
             else {
