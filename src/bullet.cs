@@ -10,10 +10,16 @@ public class bullet : MonoBehaviour
 	
 	private float timeCounter = 0f;
 	private bool triggered = false;
+	private bool bRemoved = false;
 	
 	private float audiovolume;
 	
 	void destroy(){
+		if(bRemoved){
+			return;
+		}
+		bRemoved = true;
+		
 		if(explosion){
 			Instantiate(explosion, gameObject.transform.position, gameObject.transform.rotation);
 		}

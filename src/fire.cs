@@ -14,11 +14,17 @@ public class fire : MonoBehaviour
 	private bool triggered = false;
 	
 	private bool bDestroyed = false;
+	private bool bRemoved = false;
 	
 	/// <summary>
 	/// The explosion is spawned unrotated, unlike bullet which keeps its own rotation.
 	/// </summary>
 	void destroy(){
+		if(bRemoved){
+			return;
+		}
+		bRemoved = true;
+		
 		if(explosion){
 			Instantiate(explosion, gameObject.transform.position, Quaternion.Euler(0, 0, 0));
 		}
