@@ -86,6 +86,8 @@ public class harvester1Move : MonoBehaviour
     void Start()
     {
         thisRigidbody = GetComponent<Rigidbody2D>();
+        // The health it starts with, so the first frame sees no change.
+        health = enemy.GetComponent<enemyHP>().health;
     }
 
     // Update is called once per frame

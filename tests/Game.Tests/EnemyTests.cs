@@ -57,7 +57,7 @@ public class EnemyTests : EnemyRig
     public void HarvesterSpeedsUpWhenItSeesThePlayerThenHurtsAndPushesThem()
     {
         Floor(-25, 5);
-        var player = Player(At(-20, 0.5f));
+        var player = Player(At(-16, 0.5f));
         var harvester = Enemy("harvester", At(0, 0), Unit, 10, typeof(harvester1Move));
         Sensor(harvester, "frontCheck", At(-0.6f, 0), new Vector2(0.3f, 0.8f), typeof(frontCheck));
         Sensor(harvester, "groundCheck", At(-0.6f, -0.6f), new Vector2(0.2f, 0.2f), typeof(groundCheck));
@@ -67,7 +67,7 @@ public class EnemyTests : EnemyRig
         float x = harvester.transform.position.x;
         Run(0.5f);
         Assert.InRange(x - harvester.transform.position.x, 2.3f, 2.7f);
-        // It sees the player 0.65 s later; walking on at 5 it would reach them 0.9 s after that.
+        // It sees the player 0.6 s later; walking on at 5 it would reach them 0.9 s after that.
         Assert.True(Run(1.3f, () => HP(player) < 100));
         Assert.Equal(90, HP(player));
         Assert.True(player.GetComponent<Rigidbody2D>().velocity.x < 0);
