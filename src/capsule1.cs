@@ -60,16 +60,14 @@ public class capsule1 : MonoBehaviour
     void OnCollisionEnter2D(Collision2D collision)
     {
         // Only before landing; bPushPlayer limits it to one hit until the player leaves contact.
-        if(leftCheck.GetComponent<fallCheck>().bPlayer && !bPushPlayer && !bLanded)
+        if(collision.gameObject.tag == "Player" && leftCheck.GetComponent<fallCheck>().bPlayer && !bPushPlayer && !bLanded)
         {
-            // Assumes the colliding object holds playerHP and playercontroller whenever the side
-            // check sees the player.
             collision.gameObject.GetComponent<playerHP>().setHP(-1 * damage, false);
             collision.gameObject.GetComponent<playercontroller>().pushPlayer(new Vector3(pushForce.x, pushForce.y, pushForce.z));
             bPushPlayer = true;
         }
 
-        if (rightCheck.GetComponent<fallCheck>().bPlayer && !bPushPlayer && !bLanded)
+        if (collision.gameObject.tag == "Player" && rightCheck.GetComponent<fallCheck>().bPlayer && !bPushPlayer && !bLanded)
         {
             collision.gameObject.GetComponent<playerHP>().setHP(-1 * damage, false);
             // Right side pushes the other way, +20 on x.

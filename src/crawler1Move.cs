@@ -123,7 +123,7 @@ public class crawler1Move : MonoBehaviour
     {
         // pushTimer sets at least 0.5 s between hits, and bPushPlayer waits for the player to
         // leave contact.
-        if(this.frontCheck.GetComponent<frontCheck>().bPlayer && !bPushPlayer && pushTimer > 0.5f)
+        if(collision.gameObject.tag == "Player" && this.frontCheck.GetComponent<frontCheck>().bPlayer && !bPushPlayer && pushTimer > 0.5f)
         {
             collision.gameObject.GetComponent<playerHP>().setHP(-1 * damage, false);
             // Push only on floors and ceilings; on walls the player just takes damage.

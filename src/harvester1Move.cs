@@ -58,7 +58,7 @@ public class harvester1Move : MonoBehaviour
     {
         // Damages and pushes only once per contact; the flag clears when the player's collider
         // leaves.
-        if (frontCheck.GetComponent<frontCheck>().bPlayer && bPushPlayer == false)
+        if (collision.gameObject.tag == "Player" && frontCheck.GetComponent<frontCheck>().bPlayer && bPushPlayer == false)
         {
             collision.gameObject.GetComponent<playerHP>().setHP(-1 * damage, false);
             // A leftward mover pushes the player left by flipping the x force.

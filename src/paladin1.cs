@@ -439,7 +439,7 @@ public class paladin1 : MonoBehaviour
         if (action == 1 || action == 2 || action == 5)
         {
             //Charge into player and damages them.
-            if (frontCheck.GetComponent<frontCheck>().bPlayer == true && !bPushPlayer)
+            if (collision.gameObject.tag == "Player" && frontCheck.GetComponent<frontCheck>().bPlayer == true && !bPushPlayer)
             {//Player hasn't been pushed yet.
                 //Damages player.
                 collision.gameObject.GetComponent<playerHP>().setHP(-1 * collisionDamage, false);

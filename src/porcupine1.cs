@@ -98,7 +98,7 @@ public class porcupine1 : MonoBehaviour
     private void OnCollisionEnter2D(Collision2D collision)
     {
         //Damage player on contact and push player back.
-        if (frontCheck.GetComponent<frontCheck>().bPlayer == true && !bPushPlayer)
+        if (collision.gameObject.tag == "Player" && frontCheck.GetComponent<frontCheck>().bPlayer == true && !bPushPlayer)
         {
             //Damages player.
             collision.gameObject.GetComponent<playerHP>().setHP(-1 * damage, false);

@@ -54,7 +54,7 @@ public class shover1 : MonoBehaviour
     {
         // Ram damage and knockback happen only while moving and when the front check sees the
         // player. bPushPlayer limits them to once per contact until the player leaves.
-        if(this.reachedEnd == false && this.frontCheck.GetComponent<frontCheck>().bPlayer == true && bPushPlayer == false)
+        if(collision.gameObject.tag == "Player" && this.reachedEnd == false && this.frontCheck.GetComponent<frontCheck>().bPlayer == true && bPushPlayer == false)
         {
             collision.gameObject.GetComponent<playerHP>().setHP(-1 * this.collisionDamage, false);
             if (this.direction == -1f)

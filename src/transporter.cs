@@ -47,7 +47,7 @@ public class transporter : MonoBehaviour
     private void OnCollisionEnter2D(Collision2D collision)
     {
         // bPushPlayer makes the damage and push happen once per contact until the player leaves.
-        if (bodyCollider.GetComponent<colliderCheck>().bPlayer && !bPushPlayer)
+        if (collision.gameObject.tag == "Player" && bodyCollider.GetComponent<colliderCheck>().bPlayer && !bPushPlayer)
         {
             collision.gameObject.GetComponent<playerHP>().setHP(-1f * damage, false);
 

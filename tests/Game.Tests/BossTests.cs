@@ -95,6 +95,8 @@ public class BossTests : EnemyRig
         var shover = Boss("shover", new Vector3(15, 20), new Vector2(3, 2), 1000, arena, typeof(shover1));
         Sensor(shover, "frontCheck", new Vector3(1.8f, 0), new Vector2(1, 1.6f), typeof(frontCheck));
         Point(shover, "rocketSpawn", new Vector3(0, 1.2f));
+        // Another enemy just ahead of the player, which it touches while its front check sees them.
+        Enemy("other", new Vector3(0.9f, 1), new Vector2(0.2f, 2), 10);
         RocketPrefab(shover);
         var trigger = Make("activate", new Vector3(0, 1), typeof(BoxCollider2D), typeof(shover1activate));
         trigger.GetComponent<BoxCollider2D>().size = new Vector2(2, 4);

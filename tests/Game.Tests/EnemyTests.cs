@@ -17,7 +17,9 @@ public class EnemyTests : EnemyRig
     [Fact]
     public void CrawlerTurnsBackAtAWallHurtsAndPushesThePlayerAndRotatesDownAroundAnEdge()
     {
-        Floor(-5, 6);
+        // Two floor blocks: it meets the second while its front check already sees the player.
+        Floor(-5, 3.37f);
+        Floor(3.37f, 6);
         Ground(At(-2, 0.5f), new Vector2(1, 2));
         var player = Player(At(4, 0.5f));
         var crawler = Enemy("crawler", At(0, 0), Unit, 10, typeof(crawler1Move));
@@ -62,6 +64,8 @@ public class EnemyTests : EnemyRig
         Sensor(harvester, "frontCheck", At(-0.6f, 0), new Vector2(0.3f, 0.8f), typeof(frontCheck));
         Sensor(harvester, "groundCheck", At(-0.6f, -0.6f), new Vector2(0.2f, 0.2f), typeof(groundCheck));
         Sensor(harvester, "playerCheck", At(0, 0), new Vector2(10, 4), typeof(playerCheck));
+        // Another enemy just ahead of the player, which it touches while its front check sees them.
+        Enemy("other", At(-15.3f, 0), new Vector2(0.2f, 1), 10);
 
         Run(1);
         float x = harvester.transform.position.x;

@@ -37,6 +37,8 @@ public class LevelObjectTests : EnemyRig
     {
         Ground(new Vector3(0, -1), new Vector2(40, 2));
         var player = Player(new Vector3(-1.5f, 1));
+        // A step right of it, which it brushes while its left check already sees the player.
+        Ground(new Vector3(1.5f, 1.25f), new Vector2(1, 2.5f));
         var capsule = Enemy("capsule", new Vector3(0, 10), new Vector2(2, 2), 100, typeof(Animator), typeof(capsule1));
         capsule.GetComponent<enemyHP>().bIndestructable = true;
         capsule.GetComponent<capsule1>().animator = capsule.GetComponent<Animator>();
