@@ -126,9 +126,8 @@ public class paladin1 : MonoBehaviour
     /*[02] reposition() - Paladin will run from one side of the arena to the other. */
     private void reposition()
     {
-        // Runs before the start step, so hitting an edge ends the action this frame; with
-        // directionCount reset to 0, the block below then starts a new run and turns him in the
-        // same frame.
+        // Runs before the start step, so hitting an edge ends the action this frame and turns him;
+        // no new run starts, so the next action begins with directionCount 0.
         if( groundCheck.GetComponent<groundCheck>().bTurn || frontCheck.GetComponent<frontCheck>().bTurn)
         {//When he reaches the edge he will turn around and can start a new action.
             move.x = 0;
@@ -136,9 +135,12 @@ public class paladin1 : MonoBehaviour
             directionCount = 0;
             timer = 0f;
             bTurn = false;
+            //Turn around.
+            gameObject.transform.localScale = new Vector3(direction, 1f, 1f);
+            direction *= -1;
         }
         // Turning at the start means each reposition heads opposite to the last facing.
-        if (directionCount == 0)
+        if (directionCount == 0 && !newAction)
         {//Begins runing.
             directionCount = 1;
             gameObject.transform.localScale = new Vector3(direction, 1f, 1f);

@@ -126,20 +126,28 @@ public class BossTests : EnemyRig
         Assert.True(RunRockets(6, () => rockets.Count >= 5));
     }
 
-    [Fact]
-    public void PaladinChargesShootsAtThePlayerAndLosesItsGunInPhaseTwo()
+    /// <summary>The paladin on the floor at x, with his gun, sensors and bullet.</summary>
+    GameObject Paladin(GameObject arena, float x)
     {
-        var arena = Arena(15, 10);
-        var player = Player(new Vector3(-6, 5));
-        var paladin = Boss("paladin", new Vector3(5, 1.6f), new Vector2(2, 3), 300, arena, typeof(paladin1));
-        var phase2 = Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero);
-        paladin.GetComponent<paladin1>().paladin2 = phase2;
+        var paladin = Boss("paladin", new Vector3(x, 1.6f), new Vector2(2, 3), 300, arena, typeof(paladin1));
         var gun = Point(paladin, "gun", new Vector3(0, 1));
         Point(gun, "firePoint", new Vector3(-1, 0));
         Point(gun, "targetPoint", new Vector3(-2, 0));
         Sensor(paladin, "groundCheck", new Vector3(-1.2f, -1.7f), new Vector2(0.4f, 0.4f), typeof(groundCheck));
         Sensor(paladin, "frontCheck", new Vector3(-1.3f, 0), new Vector2(0.6f, 2), typeof(frontCheck));
         BulletPrefab(paladin);
+        return paladin;
+    }
+
+    [Fact]
+    public void PaladinChargesShootsAtThePlayerAndLosesItsGunInPhaseTwo()
+    {
+        var arena = Arena(15, 10);
+        var player = Player(new Vector3(-6, 5));
+        var paladin = Paladin(arena, 5);
+        var phase2 = Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero);
+        paladin.GetComponent<paladin1>().paladin2 = phase2;
+        var gun = paladin.GetComponent<paladin1>().gun;
 
         // Above his charges, the player is reached only by his bullets.
         bool moved = false;
@@ -152,6 +160,22 @@ public class BossTests : EnemyRig
         paladin.GetComponent<enemyHP>().damageEnemy(250);
         Assert.True(Run(10, () => !gun.activeSelf));
         Assert.Same(phase2, paladin.GetComponent<SpriteRenderer>().sprite);
+    }
+
+    [Fact]
+    public void PaladinInPhaseTwoChargesAgainAfterARepositionEndedAtTheWall()
+    {
+        var arena = Arena(15, 10);
+        // Above the arena until he is down to phase two.
+        var player = Player(new Vector3(-6, 15));
+        var paladin = Paladin(arena, 10);
+        Frames(1);
+        paladin.GetComponent<enemyHP>().damageEnemy(250);
+        player.transform.position = new Vector3(-6, 5);
+        // Seeded so that he idles, repositions into the right wall, then charges.
+        Random.InitState(56);
+        Assert.True(Run(2, () => paladin.transform.position.x > 12));
+        Assert.True(Run(1.5f, () => paladin.transform.position.x < 8));
     }
 
     [Fact]
