@@ -318,8 +318,12 @@ public class queen1 : MonoBehaviour
 
                 gunRight.transform.localRotation = Quaternion.Euler(0, 0, Mathf.LerpAngle(anglesRight[0], anglesRight[1], rotateTimer / (rotateTimerMax)));
             }
-            // Advanced inside the loop, so the timer goes up by two frame steps each call.
-            rotateTimer += Time.deltaTime;
+            // Advanced once a call, at the left gun, and reset after the right gun, so both guns
+            // store a new angle each time it passes rotateTimerMax.
+            if (i == 0)
+            {
+                rotateTimer += Time.deltaTime;
+            }
             if (rotateTimer > rotateTimerMax)
             {
                 //Blending the new angle with the previous ones to prevent excessive movement.
@@ -334,8 +338,8 @@ public class queen1 : MonoBehaviour
                     anglesRight.Add(angle);
                     anglesRight.Remove(anglesRight[0]);
                     anglesRight[1] = (anglesRight[1] * .5f) + (anglesRight[0] * .5f);
+                    rotateTimer = 0;
                 }
-                rotateTimer = 0;
 
             }
         }

@@ -184,8 +184,7 @@ public class BossTests : EnemyRig
         var arena = Arena(15, 14);
         var player = Player(new Vector3(0, 1));
         var queen = Boss("queen", new Vector3(0, 9), new Vector2(3, 2), 2000, arena, typeof(queen1));
-        Gun(queen, "gunLeft", new Vector3(-1, -1));
-        Gun(queen, "gunRight", new Vector3(1, -1));
+        var guns = new[] { Gun(queen, "gunLeft", new Vector3(-1, -1)), Gun(queen, "gunRight", new Vector3(1, -1)) };
         Point(queen, "spawn", new Vector3(0, -1.5f));
         BulletPrefab(queen);
         var child = Prefab("queenchild", typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(queen1Child));
@@ -202,6 +201,9 @@ public class BossTests : EnemyRig
         Assert.NotEqual(0f, queen.transform.position.x);
         AssertStopsWhilePaused(queen);
         gm.isPaused = false;
+        // At a steady 50 frames a second, both guns turn toward him.
+        for (int i = 0; i < 150 && guns.Any(g => g.transform.localEulerAngles.z == 0); i++) Frames(1, 0.02f);
+        Assert.All(guns, g => Assert.NotEqual(0f, g.transform.localEulerAngles.z));
         Assert.True(Run(15, () => HP(player) < 100));
         Assert.Equal(90f, HP(player));
 
