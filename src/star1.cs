@@ -20,8 +20,8 @@ public class star1 : MonoBehaviour
     /// </summary>
     int internAction = 0;
     /// <summary>
-    /// Counts frames, not rounds, once timer passes the round length, because timer is never reset
-    /// inside an attack.
+    /// Counts the finished rounds of the running attack; each round restarts timer and
+    /// internAction.
     /// </summary>
     int repetitionsCount = 0;
     int repetitionsMax = 1;
@@ -62,11 +62,13 @@ public class star1 : MonoBehaviour
 
     private void shootEveryDirection(int repetitions = 1)
     {
-        // After 0.75 s every later frame adds one, so with repetitions 3 the attack ends three
-        // frames after the first volley, not after three volleys.
+        // Each round lasts 0.75 s and then starts over, so with repetitions 3 the volley fires
+        // three times.
         if (timer > 0.75f)
         {
             repetitionsCount++;
+            timer = 0;
+            internAction = 0;
         }
         else if (timer > 0 && internAction == 0)
         {
@@ -94,6 +96,8 @@ public class star1 : MonoBehaviour
         if (timer > 1.5f)
         {
             repetitionsCount++;
+            timer = 0;
+            internAction = 0;
         }
         else if (timer > 0.6f && internAction == 3)
         {
@@ -162,6 +166,8 @@ public class star1 : MonoBehaviour
         if (timer > 0.5f)
         {
             repetitionsCount++;
+            timer = 0;
+            internAction = 0;
         }
         else if (internAction == 0)
         {

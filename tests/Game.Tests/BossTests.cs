@@ -250,11 +250,9 @@ public class BossTests : EnemyRig
         AssertStopsWhilePaused(railblazer, gun);
     }
 
-    [Fact]
-    public void StarSpinsFiresFromItsFourPointsFiresLasersAndDropsCapsulesEveryTenSeconds()
+    /// <summary>The star high in the arena, with its four fire points and lasers and its bullet.</summary>
+    GameObject Star(GameObject arena)
     {
-        var arena = Arena(15, 14);
-        Player(new Vector3(0, 1));
         var star = Boss("star", new Vector3(0, 8), new Vector2(3, 3), 3000, arena, typeof(star1));
         var script = star.GetComponent<star1>();
         script.firePoint = new GameObject[4];
@@ -268,6 +266,15 @@ public class BossTests : EnemyRig
             Laser(star, direction * 2, 90 - 90 * i);
         }
         BulletPrefab(star);
+        return star;
+    }
+
+    [Fact]
+    public void StarSpinsFiresFromItsFourPointsFiresLasersAndDropsCapsulesEveryTenSeconds()
+    {
+        var arena = Arena(15, 14);
+        Player(new Vector3(0, 1));
+        var star = Star(arena);
         var capsule = Prefab("capsule");
         capsule.tag = "Enemy";
         Link(star, "capsule", capsule);
@@ -291,6 +298,18 @@ public class BossTests : EnemyRig
             Assert.Equal(58f, drop.transform.position.y);
             Assert.InRange(drop.transform.position.x, -12f, 12f);
         }
+    }
+
+    [Fact]
+    public void StarFiresAVolleyInEachRoundOfAnAttack()
+    {
+        var arena = Arena(15, 14);
+        Player(new Vector3(0, 1));
+        var star = Star(arena);
+        // Seeded so that its first attack is three rounds of shots in every direction.
+        Random.InitState(66);
+        Run(2);
+        Assert.Equal(12, fired.Count);
     }
 
     [Fact]
