@@ -91,8 +91,9 @@ public class tower2shoot : MonoBehaviour
             }
 
 
-            // Fires on the reload frame, or when the revenge timer equals exactly 1.
-            if (timeCounter == fireRate || revengeTimer == 1f)
+            // Fires on the reload frame, or on the frame the revenge timer passes 1, half a second
+            // after it started.
+            if (timeCounter == fireRate || (revengeTimer > 1f && revengeTimer - Time.deltaTime <= 1f))
             {
                 GameObject newBullet = Instantiate(bullet, firePoint.transform.position, firePoint.transform.rotation);
                 newBullet.GetComponent<shootBullet>().spawnPoint = firePoint.transform.position;

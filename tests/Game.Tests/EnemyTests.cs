@@ -293,6 +293,13 @@ public class EnemyTests : EnemyRig
         Assert.Equal(90, HP(player));
         Assert.Equal(2, fired.Count);
         Assert.True(AimCosine(firePoint, targetPoint, player) > 0.99f);
+        // Hit on every frame after a shot, it soon fires back, before its next regular shot.
+        Assert.True(Run(3, () => fired.Count == 3));
+        Assert.True(Run(2, () =>
+        {
+            tower.GetComponent<enemyHP>().damageEnemy(0.01f);
+            return fired.Count == 4;
+        }));
         AssertStopsWhilePaused(gun);
     }
 
