@@ -69,7 +69,7 @@ public class tower3shoot : MonoBehaviour
             gun.transform.localRotation = Quaternion.Euler(0, 0, Mathf.LerpAngle(priorRotation, angleDegrees, lerpTimerPercentage));
 
             float angleDelta = Mathf.DeltaAngle(priorRotation, angleDegrees);
-            if (angleDelta < 1f)
+            if (Mathf.Abs(angleDelta) < 1f)
             {
                 lerpTimer = 0f;
             }
