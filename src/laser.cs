@@ -36,7 +36,8 @@ public class laser : MonoBehaviour
 				// half visible.
 				laserCharge.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, laserTimer/chargingTime);
 			}else{
-				laserCharge.transform.localScale = new Vector3(maxDistance * 20, 1, laserTimer/chargingTime);
+				laserCharge.transform.localScale = new Vector3(maxDistance * 20, 1, 1);
+				laserCharge.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, laserTimer/chargingTime);
 			}
 			
 			// Flags make each sound start once per shot instead of every frame.
