@@ -145,9 +145,9 @@ public class capsule1 : MonoBehaviour
 
                 if(!bPreventSpawn && !bSpawned)
                 {
-                    // Uses the last offset tried; once the search has used its ten tries,
-                    // bPreventSpawn keeps its last value.
-                    thisSpawnedEnemy = Instantiate(spawnEnemy, new Vector3(gameObject.transform.position.x + lSpawnCounter * lSpawnCounterSign, gameObject.transform.position.y + 0.5f, gameObject.transform.position.z), new Quaternion(0f, 0f, 0f, 1f));
+                    // Spawns where the check found a free spot; once the search has used its ten
+                    // tries, bPreventSpawn keeps its last value.
+                    thisSpawnedEnemy = Instantiate(spawnEnemy, new Vector3(spawnCheck.transform.position.x, gameObject.transform.position.y + 0.5f, gameObject.transform.position.z), new Quaternion(0f, 0f, 0f, 1f));
                     bSpawned = true;
                 }
             }
